@@ -2,37 +2,61 @@ using UnityEngine;
 
 public class EnemyMover : MonoBehaviour
 {
-    [SerializeField] public float speed = 1f;
-    [SerializeField] public Transform[] waypoints;
+    public Transform[] waypoints;
+    public float speed = 1f;
+    private int currentPoint;
+    private float totalPathLength;
+    private float distanceTraveled;
 
-    private int index = 0;
-
-    private void Update()
+    public float GetPathProgress()
     {
-        if (index >= waypoints.Length)
+        // Fewer than two waypoints gives zero length; returning 0 avoids dividing by zero.
+        if (totalPathLength <= 0f)
+        {
+            return 0f;
+        }
+        return distanceTraveled / totalPathLength;
+    }
+
+    void Start()
+    {
+        totalPathLength = CalculatePathLength();
+    }
+
+    private float CalculatePathLength()
+    {
+        float num = 0f;
+        if (waypoints == null || waypoints.Length < 2)
+        {
+            return num;
+        }
+        for (int i = 0; i < waypoints.Length - 1; i++)
+        {
+            num += Vector3.Distance(waypoints[i].position, waypoints[i + 1].position);
+        }
+        return num;
+    }
+
+    void Update()
+    {
+        // Stops indexing past the last waypoint before the destroy takes effect.
+        if (waypoints == null || currentPoint >= waypoints.Length)
         {
             return;
         }
-
-        Transform target = waypoints[index];
-        Vector3 position = transform.position;
-        Vector3 targetPosition = target.position;
-        float step = speed * Time.deltaTime;
-
-        transform.position = Vector3.MoveTowards(position, targetPosition, step);
-
-        // Advances once within about 0.22 units (squared distance 0.05), so float error at the
-        // waypoint can't stall the enemy.
-        if (Vector3.SqrMagnitude(transform.position - targetPosition) <= 0.05f)
+        float num = speed * Time.deltaTime;
+        transform.position = Vector3.MoveTowards(transform.position, waypoints[currentPoint].position, num);
+        distanceTraveled += num;
+        // Within 0.1 units counts as arrival; the next frame targets the following waypoint.
+        if (Vector3.Distance(transform.position, waypoints[currentPoint].position) < 0.1f)
         {
-            index++;
+            currentPoint++;
+            if (currentPoint >= waypoints.Length)
+            {
+                // An enemy that walks the whole path costs the player one health.
+                GameManager.Instance.deleteHealth();
+                Object.Destroy(gameObject);
+            }
         }
-    }
-    /// <summary>
-    /// Fraction of waypoints passed, 0 to 1; with 5 waypoints and index 2 this is 0.4.
-    /// </summary>
-    public float GetPathProgress()
-    {
-        return (float)index / waypoints.Length;
     }
 }

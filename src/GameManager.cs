@@ -20,6 +20,8 @@ public class GameManager : MonoBehaviour
             return;
         }
         Instance = this;
+        // A game over stops time, and a new game must not start frozen.
+        Time.timeScale = 1f;
     }
     /// <summary>
     /// States only move Defense to Planning to Running to Defense, or Planning back to Defense;

@@ -30,6 +30,8 @@ public class HUD : MonoBehaviour
     {
         healthText.text = $"HP: {GameManager.Instance.health}";
         goldText.text = $"Золото: {GameManager.Instance.gold}";
+        // A game over in mid-wave raises no event, so the panel is shown from here too.
+        ShowGameOver();
     }
     /// <summary>
     /// Adapter so the state event, which passes a GameState, can reuse the refresh.
@@ -45,8 +47,10 @@ public class HUD : MonoBehaviour
             GameState.Running => "Волна идёт",
             _ => ""
         };
-        // The game-over panel is shown only on a state or wave event, not the moment health
-        // reaches zero.
+        ShowGameOver();
+    }
+    private void ShowGameOver()
+    {
         if (GameManager.Instance.health <= 0)
         {
             if (gameOverPanel != null)

@@ -46,4 +46,18 @@ public class TowerBuilder : MonoBehaviour
         // Affordable when gold is at least the cost; gold is not spent here.
         return !(GameManager.Instance.gold < tower.cost);
     }
+    /// <summary>
+    /// Places the selected tower on the spot and takes its cost; refused while gold is short.
+    /// </summary>
+    public void Build(Transform spot)
+    {
+        if (!CanAfford())
+        {
+            return;
+        }
+        TowerData tower = SelectedTower;
+        GameManager.Instance.SpendGold(tower.cost);
+        GameObject go = Instantiate(tower.prefab, spot.position, Quaternion.identity);
+        go.GetComponent<Tower>().Init(tower);
+    }
 }
