@@ -203,7 +203,6 @@ namespace UnityEngine
         internal static string pendingScene;
         private static bool loading;
 
-        public static IReadOnlyList<GameObject> Roots => roots;
         public static bool QuitRequested { get; internal set; }
 
         public static void RegisterScene(string sceneName, Action build) => scenes[sceneName] = build;
