@@ -24,6 +24,11 @@ public class EnemyHealth : MonoBehaviour
     }
     public void TakeDamage(int dmg)
     {
+        // A killed enemy lasts until the frame's end; later hits in that frame must not pay again.
+        if (health <= 0)
+        {
+            return;
+        }
         health -= dmg;
        
         if (health <= 0)

@@ -215,6 +215,20 @@ public class GameTests
     }
 
     [Fact]
+    public void Towers_BulletsHittingInOneFrame_KillAndPayOnce()
+    {
+        // Two towers on one spot fire together, so the orc's third pair of hits lands in one frame.
+        StartGame();
+        GameManager.Instance.gold = 175;
+        Do("enter Spot2", "key B", "key B", "click Play", "click + 2", "click Go", "wait 2.6");
+        int deaths = 0;
+        Object.FindObjectsOfType<EnemyHealth>().Single().OnDied += () => deaths++;
+        Do("wait 16");
+        Assert.Equal(1, deaths);
+        Assert.InRange(GameManager.Instance.gold - 50 - 25, 1, 40);
+    }
+
+    [Fact]
     public void Towers_RefuseShortGold_AndIgnoreEnemiesOutOfRange()
     {
         StartGame("click Play", "click + 1", "click + 1", "click + 1", "click + 1", "click + 1", "click + 1", "click Go",
