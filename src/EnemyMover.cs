@@ -25,16 +25,16 @@ public class EnemyMover : MonoBehaviour
 
     private float CalculatePathLength()
     {
-        float num = 0f;
+        float length = 0f;
         if (waypoints == null || waypoints.Length < 2)
         {
-            return num;
+            return length;
         }
         for (int i = 0; i < waypoints.Length - 1; i++)
         {
-            num += Vector3.Distance(waypoints[i].position, waypoints[i + 1].position);
+            length += Vector3.Distance(waypoints[i].position, waypoints[i + 1].position);
         }
-        return num;
+        return length;
     }
 
     void Update()
@@ -44,9 +44,9 @@ public class EnemyMover : MonoBehaviour
         {
             return;
         }
-        float num = speed * Time.deltaTime;
-        transform.position = Vector3.MoveTowards(transform.position, waypoints[currentPoint].position, num);
-        distanceTraveled += num;
+        float step = speed * Time.deltaTime;
+        transform.position = Vector3.MoveTowards(transform.position, waypoints[currentPoint].position, step);
+        distanceTraveled += step;
         // Within 0.1 units counts as arrival; the next frame targets the following waypoint.
         if (Vector3.Distance(transform.position, waypoints[currentPoint].position) < 0.1f)
         {
@@ -55,7 +55,7 @@ public class EnemyMover : MonoBehaviour
             {
                 // An enemy that walks the whole path costs the player one health.
                 GameManager.Instance.deleteHealth();
-                Object.Destroy(gameObject);
+                Destroy(gameObject);
             }
         }
     }
