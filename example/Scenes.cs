@@ -127,7 +127,7 @@ public static class Scenes
             spot.AddComponent<Collider>();
             var build = new UnityEngine.Events.UnityEvent();
             build.AddListener(() => builder.Build(spot.transform));
-            spot.AddComponent<KeyTriggerEvent>().keyBindings = new[] { new KeyActionT { key = KeyCode.B, action = build } };
+            spot.AddComponent<KeyTriggerEvent>().keyBindings = new[] { new KeyAction { key = KeyCode.B, action = build } };
         }
         Visitor = Make("Builder").AddComponent<Collider>();
 

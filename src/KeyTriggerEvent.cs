@@ -6,7 +6,7 @@ using UnityEngine.Events;
 /// Pairs a key with the actions it fires.
 /// </summary>
 [Serializable]
-    public class KeyActionT
+    public class KeyAction
     {
         public KeyCode key;
         public UnityEvent action;
@@ -16,7 +16,7 @@ using UnityEngine.Events;
     {
         public bool ZONE = false;
         public string tagName;
-        public KeyActionT[] keyBindings;
+        public KeyAction[] keyBindings;
 
         void Update()
         {
