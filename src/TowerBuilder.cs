@@ -44,7 +44,7 @@ public class TowerBuilder : MonoBehaviour
             return false;
         }
         // Affordable when gold is at least the cost; gold is not spent here.
-        return !(GameManager.Instance.gold < tower.cost);
+        return GameManager.Instance.gold >= tower.cost;
     }
     /// <summary>
     /// Places the selected tower on the spot and takes its cost; refused while gold is short.
