@@ -101,11 +101,10 @@ public class WaveSpawner : MonoBehaviour
         }
         aliveEnemies.Add(go);
         spawnedTotal++;
-        EnemyHealth hp = go.GetComponent<EnemyHealth>();
-        if (hp != null)
+        if (enemyHealth != null)
         {
             // Removes the enemy as soon as it dies, before its destruction completes.
-            hp.OnDied += () => aliveEnemies.Remove(go);
+            enemyHealth.OnDied += () => aliveEnemies.Remove(go);
         }
 
     }
